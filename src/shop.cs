@@ -380,10 +380,12 @@ public class shop : MonoBehaviour
     public Text[] Equipped_Others;
     int num,count;
     /// <summary>
-    /// The parameter num is used here, and only for showing the chosen weapon panel.
+    /// Shows the chosen weapon panel and keeps the choice in the field num, which Buy_Weapon,
+    /// Equip_Secondary_Weapon and Close_OtherEquipped read.
     /// </summary>
     public void Weapons_ButtonCheck(int num)
     {
+        this.num = num;
         CloseOther_Weapons();
         Weapons[num].SetActive(true);
         Btn_Sound();
