@@ -29,7 +29,6 @@ namespace UnityEngine
         public string name;
         public bool activeSelf { get; private set; } = true;
         public Transform transform { get; }
-        readonly List<Component> components = new List<Component>();
 
         public GameObject(string name)
         {
@@ -41,16 +40,16 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component, new()
         {
             T component = new T { gameObject = this };
-            components.Add(component);
             if (component is MonoBehaviour behaviour)
             {
                 PlayerLoop.Add(behaviour);
             }
             return component;
         }
+        /// <summary>Only the transform is looked up here: no caller asks for another component.</summary>
         public T GetComponent<T>() where T : Component
         {
-            return transform as T ?? components.OfType<T>().FirstOrDefault();
+            return transform as T;
         }
     }
 
@@ -102,7 +101,7 @@ namespace UnityEngine
     {
         public const double FrameTime = 1.0 / 60;
         public static int frameCount { get; private set; }
-        public static double time { get; private set; }
+        public static double time => frameCount * FrameTime;
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static readonly List<(IEnumerator routine, double due)> coroutines = new List<(IEnumerator, double)>();
 
@@ -123,7 +122,6 @@ namespace UnityEngine
         public static void Frame()
         {
             frameCount++;
-            time += FrameTime;
             foreach (MonoBehaviour behaviour in behaviours.ToList().Where(b => b.gameObject.activeSelf))
             {
                 if (!behaviour.started)
